@@ -1,0 +1,6 @@
+public enum HorizontalHandle
+{
+    Left,
+    Center,
+    Right
+}

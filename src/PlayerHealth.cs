@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PlayerHealth : MonoBehaviour {
+    public float currentHealth = 100;
+}

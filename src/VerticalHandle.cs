@@ -1,0 +1,6 @@
+public enum VerticalHandle
+{
+    Top,
+    Center,
+    Bottom
+}
