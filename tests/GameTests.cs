@@ -27,6 +27,7 @@ public class GameTests {
         Assert.Equal(7, enemies.Length);
         Assert.All(enemies, enemy => Assert.Equal(101f, enemy.currentHealth, .001f));
         Assert.Contains("Message(Clone): Round 1", Lines);
+        Assert.Contains("Message(Clone): ", Lines);
 
         foreach (var enemy in enemies) enemy.currentHealth = 0;
         Engine.Run(3);
@@ -78,6 +79,7 @@ public class GameTests {
     public void SoundsPlayARandomClipOfTheirArrayAndNothingFromAnEmptyOne() {
         Engine.Run(5.2f);
         var sounds = Object.FindObjectOfType<EnemySounds>();
+        sounds.GetComponent<AudioSource>().pitch = 0;
         output.GetStringBuilder().Clear();
         sounds.PlayScream();
         string[] played = Lines.Single().Split(' ');
