@@ -51,7 +51,6 @@ public static class Example {
         var sounds = enemy.AddComponent<EnemySounds>();
         sounds.ScreamClips = new[] { new AudioClip("scream", 2) };
         sounds.IdleClips = new[] { new AudioClip("groan", 2), new AudioClip("growl", 3) };
-        sounds.AttackClips = new[] { new AudioClip("attack", 1) };
         enemy.AddComponent<EnemyMovement>();
         enemy.AddComponent<SphereCollider>();
 

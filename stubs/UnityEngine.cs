@@ -250,7 +250,6 @@ namespace UnityEngine {
         }
     }
 
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public class RequireComponent : System.Attribute {
         public RequireComponent(System.Type type) { }
     }
