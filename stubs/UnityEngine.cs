@@ -37,7 +37,7 @@ namespace UnityEngine {
             }
         }
 
-        static List<Component> Live() {
+        internal static List<Component> Live() {
             return objects.Where(g => g.active).SelectMany(g => g.components).ToList();
         }
 
@@ -128,7 +128,7 @@ namespace UnityEngine {
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object {
-            return Engine.objects.Where(g => g.active).SelectMany(g => g.components).OfType<T>().ToArray();
+            return Engine.Live().OfType<T>().ToArray();
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
