@@ -141,10 +141,11 @@ public class EnemyMovement : MonoBehaviour {
     }
 
     /// <summary>
-    /// Snaps to the link's end and restores walking speed and automatic traversal.
+    /// Snaps to the link's end, completes the link and restores walking speed and automatic traversal.
     /// </summary>
     void DoneClimbing() {
         transform.position =  nav.currentOffMeshLinkData.endPos;
+        nav.CompleteOffMeshLink();
         Reset();
     }
 }

@@ -53,24 +53,27 @@ namespace UnityEngine {
 
     /// <summary>
     /// Walks straight at its destination in x/z. Near a link's start it is on the link, and crosses
-    /// it from the next frame on while autoTraverseOffMeshLink is set.
+    /// it on the next frame if autoTraverseOffMeshLink is set; else it waits for CompleteOffMeshLink.
     /// </summary>
     public class NavMeshAgent : Behaviour {
         public float speed;
         public bool autoTraverseOffMeshLink = true;
         Vector3? destination;
         OffMeshLink link;
+        bool waiting;
 
         public bool isOnOffMeshLink => link != null;
         public OffMeshLinkData currentOffMeshLinkData =>
             new OffMeshLinkData { offMeshLink = link, endPos = link.endTransform.position };
 
         public void SetDestination(Vector3 target) { destination = target; }
-        public void ResetPath() { destination = null; link = null; }
+        public void ResetPath() { destination = null; }
+        public void CompleteOffMeshLink() { link = null; waiting = false; }
 
         void Update() {
             if (link != null) {
-                if (autoTraverseOffMeshLink) {
+                waiting |= !autoTraverseOffMeshLink;
+                if (!waiting) {
                     transform.position = link.endTransform.position;
                     link = null;
                 }
