@@ -24,7 +24,7 @@ public class Global : MonoBehaviour {
 		} else
 		{
 			// The logging frame itself is not counted. 30 frames over 1.0 s logs 30.
-			lastFramerate = (float)frameCounter/timeCounter;
+			lastFramerate = frameCounter/timeCounter;
 			frameCounter = 0;
 			timeCounter = 0.0f;
 			Debug.Log ("FPS: " + lastFramerate);
